@@ -1,0 +1,9 @@
+/// <summary>
+/// NONE is zero and is what default(PromoType) returns.
+/// </summary>
+public enum PromoType {
+    NONE,
+    Cashplay,
+    HighScore,
+    Upgrade,
+}
