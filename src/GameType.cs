@@ -6,4 +6,5 @@ public enum GameType {
     DUEL,
     ONLINE,
     ARCADE,
+    CASINO,
 }

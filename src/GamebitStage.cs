@@ -93,7 +93,7 @@ public class GamebitStage : StageBase {
 		noChipButton.setButtonDownCb(onGoTitleStage);
 		quitButton.setButtonUpCb(onGoTitleStage);
 
-		if(GameSetting.gameType == GameType.STORY) {
+		if(GameSetting.gameType == GameType.SINGLE) {
 			duelPlayBG.hide();
 			players[0].isUser = true;
 			players[0].chip = userData.chip;
@@ -183,7 +183,7 @@ public class GamebitStage : StageBase {
 		}
         foreach (tk2dSprite Item in ModeInfos)
         {
-            if (GameSetting.gameMode == GameMode.SLAP)
+            if (GameSetting.gameMode == GameMode.SLIP)
                 Item.SetSprite("DesktopMask_SlipMode");
             else if (GameSetting.gameMode == GameMode.PICK)
                 Item.SetSprite("DesktopMask_PickMode");
@@ -526,7 +526,7 @@ public class GamebitStage : StageBase {
                                         item.throwBig();
                                 }
                             }
-                            if (GameSetting.gameType == GameType.STORY)
+                            if (GameSetting.gameType == GameType.SINGLE)
                             {
                                 if (!players[0].pickModeStop)
                                 {
@@ -780,7 +780,7 @@ public class GamebitStage : StageBase {
 	/// two seats, and arcade mode finds a single highest score across all seats.
 	/// </summary>
 	void checkResult() {
-        if (GameSetting.gameType == GameType.STORY)
+        if (GameSetting.gameType == GameType.SINGLE)
         {
             if (players[0].diceScore == players[1].diceScore)
             {
@@ -1070,7 +1070,7 @@ public class GamebitStage : StageBase {
 	}
 
     private void onNextRound(UIButton button, params object[] args) {
-        if (GameSetting.gameType == GameType.STORY) {
+        if (GameSetting.gameType == GameType.SINGLE) {
             // Story mode has a 20% chance of running a bonus game instead of taking a new stake.
             if (UnityEngine.Random.value < 0.2f)
             {

@@ -163,7 +163,7 @@ public class StageBase : MonoBehaviour {
 
                     if (_tbutton != null)
                     {
-                        if (GameSetting.gameMode == GameMode.BATTLE && Application.loadedLevelName == "GamebitStage")
+                        if (GameSetting.gameMode == GameMode.SLIP && Application.loadedLevelName == "GamebitStage")
                         {
                             GamebitPlayer _player1 = GameObject.Find("Player1").GetComponent<GamebitPlayer>();
                             GamebitPlayer _player2 = GameObject.Find("Player2").GetComponent<GamebitPlayer>();
@@ -181,7 +181,7 @@ public class StageBase : MonoBehaviour {
                             }
                         }
 
-                        if (GameSetting.gameMode == GameMode.BATTLE && GameSetting.gameType == GameType.ARCADE && Application.loadedLevelName == "PadGameBitStage")
+                        if (GameSetting.gameMode == GameMode.SLIP && GameSetting.gameType == GameType.ARCADE && Application.loadedLevelName == "PadGameBitStage")
                         {
                             GamebitPlayer _player1 = GameObject.Find("PlayZone_P1").GetComponent<GamebitPlayer>();
                             GamebitPlayer _player2 = GameObject.Find("PlayZone_P2").GetComponent<GamebitPlayer>();
@@ -210,7 +210,7 @@ public class StageBase : MonoBehaviour {
                     else
                     {
                         Debug.Log("EmptyBtn");
-                        if (GameSetting.gameMode == GameMode.BATTLE && GameSetting.gameType == GameType.ARCADE)
+                        if (GameSetting.gameMode == GameMode.SLIP && GameSetting.gameType == GameType.ARCADE)
                         {
                             Debug.Log("EmptyBtn");
                             if(GameSetting.GetTouchesByID(_touch.fingerId).DicesTouch != null)
@@ -353,7 +353,7 @@ public class StageBase : MonoBehaviour {
 			}else if(Input.GetMouseButtonUp(0)){
 				UIButton tbutton = checkCollision( Input.mousePosition );
 
-                if (tbutton != null && GameSetting.gameMode == GameMode.BATTLE && Application.loadedLevelName == "GamebitStage")
+                if (tbutton != null && GameSetting.gameMode == GameMode.SLIP && Application.loadedLevelName == "GamebitStage")
                 {
                     GamebitPlayer _player1 = GameObject.Find("Player1").GetComponent<GamebitPlayer>();
                     GamebitPlayer _player2 = GameObject.Find("Player2").GetComponent<GamebitPlayer>();
@@ -367,7 +367,7 @@ public class StageBase : MonoBehaviour {
                         tbutton.onButtonUp();
                     }
                 }
-                if (tbutton != null && GameSetting.gameMode == GameMode.BATTLE && Application.loadedLevelName == "PadGamebitStage" && GameSetting.gameType == GameType.ARCADE)
+                if (tbutton != null && GameSetting.gameMode == GameMode.SLIP && Application.loadedLevelName == "PadGamebitStage" && GameSetting.gameType == GameType.ARCADE)
                 {
                     GamebitPlayer _player1 = GameObject.Find("PlayZone_P1").GetComponent<GamebitPlayer>();
                     GamebitPlayer _player2 = GameObject.Find("PlayZone_P2").GetComponent<GamebitPlayer>();

@@ -1,7 +1,7 @@
 /// <summary>
-/// Only allowed on enums; StringValue holds the text given to it.
+/// Allowed on enums and their members; StringValue holds the text given to it.
 /// </summary>
-[System.AttributeUsage(System.AttributeTargets.Enum)]
+[System.AttributeUsage(System.AttributeTargets.Enum | System.AttributeTargets.Field)]
 public class StringValueAttribute : System.Attribute 
 {
     public StringValueAttribute(string value)

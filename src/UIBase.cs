@@ -73,7 +73,7 @@ public class UIBase : MonoBehaviour {
 	}
 
 	//fade alpha value
-	public void fade( float ori, float target, float time ){
+	public void fade( float ori, float target, float time = 1f ){
 		fadeTimer = 0;
 		fadeTime = time;
 		fading = true;

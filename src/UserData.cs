@@ -1,5 +1,4 @@
 using UnityEngine;
-using StageEnums;
 
 /// <summary>
 /// Lazily created singleton holding the player's saved values; the first access loads them from

@@ -1,9 +1,19 @@
 using UnityEngine;
 
-public class AdsCaller : MonoBehaviour {
+public class AdsManager : MonoBehaviour {
+
+    public static AdsManager ADM;
+
     // Use this for initialization
     void Start() {
-    
+        ADM = this.gameObject.GetComponent<AdsManager>();
+    }
+
+    /// <summary>
+    /// Ends the ad's loading overlay on the title.
+    /// </summary>
+    public void EndLoading() {
+        BigDiceTitleStage.Instance().HideLoading();
     }
 
     /// <summary>
