@@ -1,0 +1,22 @@
+// The player: a console host that plays the Unity player's part. It builds the scene (default: build index 0),
+// runs frames at 1/30 s, reads commands from standard input and quits at the end of input.
+using System;
+using System.Linq;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        bool editor = args.Contains("--editor");
+        string scene = args.FirstOrDefault(a => !a.StartsWith("--"));
+        Host.Setup(editor);
+        Host.Start(scene ?? Host.SceneOrder[0]);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (!Host.Run(line)) return 0;
+        }
+        Host.Run("quit");
+        return 0;
+    }
+}

@@ -1,0 +1,127 @@
+// The player's scene table. Scenes are not Unity files here: each entry builds its objects in code, in the order
+// the scene lists them, and fills the stage's public fields by reflection with one child object per field.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+    static int slot;
+    static Transform anchor;
+
+    public static void Build(string name)
+    {
+        bool portrait = name == "TitleStage" || name == "GamebitStage" || name == "LotteryStage";
+        Screen.width = portrait ? 720 : 1280;
+        Screen.height = portrait ? 1280 : 720;
+        slot = 0;
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<tk2dCamera>();
+        cam.transform.position = new Vector3(0, 0, -10);
+        GameObject middle = new GameObject("MiddleCenter");
+        middle.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        middle.AddComponent<tk2dCameraAnchor>();
+        anchor = middle.transform;
+        if (GameObject.Find("FadePlane") == null)
+        {
+            GameObject fade = Make("FadePlane", typeof(UIBase), anchor, false);
+            fade.AddComponent<FadePlane>();
+        }
+        switch (name)
+        {
+            case "Logo":
+                GameObject logo = new GameObject("Logo");
+                logo.AddComponent<GUITexture>().color = new Color(0.5f, 0.5f, 0.5f, 0);
+                new GameObject("LogoScene").AddComponent<LogoScene>().Logo = logo.GetComponent<GUITexture>();
+                break;
+            case "BigDiceTitle":
+                Stage<BigDiceTitleStage>();
+                Listeners();
+                break;
+            case "BigDiceTutorial":
+                Stage<BigDiceTutorialStage>();
+                break;
+        }
+    }
+
+    // The ad and cash-play listeners, kept across scenes by their own code.
+    static void Listeners()
+    {
+        new GameObject("AdmobAdListener").AddComponent<AdmobAdListener>();
+        new GameObject("AppleIAdListener").AddComponent<AppleIAdListener>();
+        new GameObject("XplodeManager").AddComponent<XplodeManager>();
+        new GameObject("AdsManager").AddComponent<AdsManager>();
+        new GameObject("CashplayAdapter").AddComponent<CashplayAdapter>();
+    }
+
+    static T Stage<T>() where T : MonoBehaviour
+    {
+        T stage = new GameObject(typeof(T).Name).AddComponent<T>();
+        StageBase stageBase = stage as StageBase;
+        if (stageBase != null)
+        {
+            GameObject sound = new GameObject("SoundManager");
+            sound.AddComponent<AudioSource>();
+            sound.AddComponent<SoundSystem>();
+            Make("VolumeSource", typeof(AudioSource), sound.transform, false);
+            Engine.MakeAsset(sound);
+            stageBase.SoundSysPrefab = sound;
+        }
+        Fill(stage, anchor, 0);
+        return stage;
+    }
+
+    /// <summary>One child object per empty public field: UI pieces get a sprite, a text mesh and (buttons) a collider.</summary>
+    static void Fill(object target, Transform parent, int depth)
+    {
+        for (Type t = target.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+            {
+                Type ft = f.FieldType;
+                object v = f.GetValue(target);
+                if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    if (v == null) f.SetValue(target, Activator.CreateInstance(ft));
+                }
+                else if (v != null || depth > 2) continue;
+                else if (ft == typeof(AudioClip)) f.SetValue(target, new AudioClip { name = f.Name });
+                else if (ft == typeof(GameObject)) f.SetValue(target, Make(f.Name, null, parent, false));
+                else if (ft == typeof(Transform)) f.SetValue(target, Make(f.Name, null, parent, false).transform);
+                else if (typeof(Component).IsAssignableFrom(ft) && !typeof(StageBase).IsAssignableFrom(ft)
+                    && !typeof(GamebitPlayer).IsAssignableFrom(ft) && !typeof(MiniGameBase).IsAssignableFrom(ft))
+                {
+                    GameObject go = Make(f.Name, ft, parent, typeof(UIButton).IsAssignableFrom(ft));
+                    f.SetValue(target, go.GetComponent(ft));
+                    if (typeof(UIBase).IsAssignableFrom(ft)) Fill(go.GetComponent(ft), go.transform, depth + 1);
+                }
+            }
+        }
+    }
+
+    /// <summary>An object under parent; UI pieces get a sprite and a text mesh, buttons a collider at a spot of their own.</summary>
+    public static GameObject Make(string name, Type component, Transform parent, bool button)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent;
+        go.transform.localPosition = Vector3.zero;
+        if (component != null && component != typeof(tk2dSprite) && typeof(UIBase).IsAssignableFrom(component) || component == typeof(tk2dSprite))
+            go.AddComponent<tk2dSprite>();
+        if (component != null && typeof(UIBase).IsAssignableFrom(component) && component != typeof(tk2dTextMesh))
+            go.AddComponent<tk2dTextMesh>();
+        if (component != null && go.GetComponent(component) == null) go.AddComponent(component);
+        if (button)
+        {
+            BoxCollider box = go.AddComponent<BoxCollider>();
+            box.size = new Vector3(50, 50, 10);
+            int k = slot++;
+            go.transform.position = new Vector3(anchor.position.x - 302 + 55 * (k % 12), anchor.position.y + (Screen.height / 2f - 40) - 55 * (k / 12), 0);
+        }
+        return go;
+    }
+}
