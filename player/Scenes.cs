@@ -29,7 +29,7 @@ public static class Scenes
         anchor = middle.transform;
         if (GameObject.Find("FadePlane") == null)
         {
-            GameObject fade = Make("FadePlane", typeof(UIBase), anchor, false);
+            GameObject fade = Make("FadePlane", typeof(UIBase), null, false);
             fade.AddComponent<FadePlane>();
         }
         switch (name)
@@ -46,6 +46,42 @@ public static class Scenes
             case "BigDiceTutorial":
                 Stage<BigDiceTutorialStage>();
                 break;
+            case "BigDicePromotion":
+                BigDicePromoton promo = Stage<BigDicePromoton>();
+                foreach (GameObject panel in new[] { promo.UpgradePromo, promo.HighscorePromo, promo.CashplayPromo }) panel.SetActive(false);
+                Listeners();
+                break;
+            case "BigDiceStageTwo":
+                BigDiceStage big = Stage<BigDiceStage>();
+                for (int i = 1; i <= 2; i++) big.DiceSets.Add(Hand("DiceSet" + i, typeof(DiceSet), 5, i).GetComponent<DiceSet>());
+                foreach (string part in new[] { "How2Play", "ModeText", "Touch2Play" }) Make(part, typeof(UIBase), big.StartBtn.transform, false);
+                foreach (UIButton b in new[] { big.ResumeBtn, big.RestartBtn, big.quitButton }) b.transform.parent = big.PauseBtnSet.transform;
+                big.PauseBtnSet.SetActive(false);
+                for (int i = 0; i < 3; i++) big.TutorialCollections.Add(Make("Collection" + i, typeof(tk2dSpriteCollectionData), null, false).GetComponent<tk2dSpriteCollectionData>());
+                Listeners();
+                break;
+            case "ArcadeTitle":
+            case "PadTitle":
+                Stage<ArcadeTitleStage>().Pad = name == "PadTitle";
+                break;
+            case "TitleStage":
+                Stage<TitleStage>();
+                break;
+            case "LotteryStage":
+                Stage<LotteryStage>();
+                break;
+            case "JoystickDetect":
+                Stage<JoystickDetect>();
+                break;
+            case "NewBehaviourScript":
+                Stage<NewBehaviourScript>();
+                break;
+            case "SampleInfo":
+                Stage<SampleInfo>();
+                break;
+            default:
+                Stage<GamebitStage>();
+                break;
         }
     }
 
@@ -56,7 +92,24 @@ public static class Scenes
         new GameObject("AppleIAdListener").AddComponent<AppleIAdListener>();
         new GameObject("XplodeManager").AddComponent<XplodeManager>();
         new GameObject("AdsManager").AddComponent<AdsManager>();
-        new GameObject("CashplayAdapter").AddComponent<CashplayAdapter>();
+        if (GameObject.Find("CashplayAdapter") == null) new GameObject("CashplayAdapter").AddComponent<CashplayAdapter>();
+    }
+
+    /// <summary>A button holding count dice, each with its pick arrow.</summary>
+    static GameObject Hand(string name, Type type, int count, int player)
+    {
+        GameObject hand = Make(name, type, anchor, true);
+        List<UIDice> dice = new List<UIDice>();
+        for (int i = 1; i <= count; i++)
+        {
+            UIDice die = Make("Dice" + i, typeof(UIDice), hand.transform, true).GetComponent<UIDice>();
+            die.PlayerNumber = player;
+            die.pickArrow = Make("pickArrow", typeof(UIBase), die.transform, false).GetComponent<UIBase>();
+            dice.Add(die);
+        }
+        DiceSet set = hand.GetComponent<DiceSet>();
+        if (set != null) set.playerDice = dice;
+        return hand;
     }
 
     static T Stage<T>() where T : MonoBehaviour
@@ -87,7 +140,10 @@ public static class Scenes
                 object v = f.GetValue(target);
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    if (v == null) f.SetValue(target, Activator.CreateInstance(ft));
+                    if (v == null) f.SetValue(target, v = Activator.CreateInstance(ft));
+                    // Sound lists long enough for the indexes the code uses.
+                    if (ft == typeof(List<AudioClip>) && ((IList)v).Count == 0)
+                        for (int i = 0; i < 5; i++) ((IList)v).Add(new AudioClip { name = f.Name + i });
                 }
                 else if (v != null || depth > 2) continue;
                 else if (ft == typeof(AudioClip)) f.SetValue(target, new AudioClip { name = f.Name });

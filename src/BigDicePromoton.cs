@@ -58,7 +58,7 @@ public class BigDicePromoton : StageBase
       
 
         CashplayBtn.setButtonUpCb(onChooseCashplay);
-        UpgradeBtn.setButtonUpCb(onChoosePromoEnd);
+        UpgradeBtn.setButtonUpCb(onChooseUpgrade);
         BackBtn.setButtonUpCb(onChoosePromoEnd);
 
         
@@ -185,7 +185,7 @@ public class BigDicePromoton : StageBase
 
 
     /// <summary>
-    /// Shared by Back and Upgrade: fade out, then return to the title scene.
+    /// Back: fade out, then return to the title scene.
     /// </summary>
     void onChoosePromoEnd(UIButton button, params object[] args)
     {
@@ -210,6 +210,12 @@ public class BigDicePromoton : StageBase
     void goToBigDiceTitle()
     {
         Application.LoadLevel("BigDiceTitle");
+    }
+
+    void goToGameBitStage()
+    {
+        GameSetting.gameType = GameType.ARCADE;
+        changeStage(StageType.STAGE_ARCADEGAMEBIT);
     }
 
     void OnButtonClicked(int joystickNum, int buttonNum)
