@@ -48,7 +48,7 @@ public static class Host
             case "drag": Drag(words.Skip(1).ToArray()); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Frames(1); break;
             case "joy": foreach (string b in words.Skip(1)) Input.PressButton(b); Frames(1); break;
-            case "type": GUI.Type(rest); Frames(1); break;
+            case "type": GUI.Type(line.TrimStart().Substring(Math.Min(5, line.TrimStart().Length))); Frames(1); break;
             case "click": GUI.Click(rest); Frames(1); break;
             case "pause": Engine.Broadcast("OnApplicationPause", true); break;
             case "resume": Engine.Broadcast("OnApplicationPause", false); break;

@@ -48,11 +48,11 @@ public class AudioManager {
 
 	public void playBGM(string name)
 	{
-		// Asking for the track already playing does nothing. The name is only stored and the
-		// source's current clip is played.
+		// Asking for the track already playing does nothing. A new track is loaded by name and
+		// switched in by update's fade out and fade in.
 		if(audioSource == null || nowBGMName == name) { return; }
         nowBGMName = name;
-		audioSource.Play();
+		onLoadedBGM(Resources.Load(name, typeof(AudioClip)));
 	}
 
     
@@ -93,9 +93,10 @@ public class AudioManager {
 	}
 
 	/// <summary>
-	/// Does nothing, so the sounds UIButton sets by name are never played.
+	/// Loads the clip by name and plays it once, so the sounds UIButton sets by name are heard.
 	/// </summary>
 	public void playOneShotAudio ( string name ) {
+		onLoadedAudioClip(Resources.Load(name, typeof(AudioClip)));
     }
 
 	public void playOneShotAudio(AudioClip clip)

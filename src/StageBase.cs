@@ -48,6 +48,7 @@ public class StageBase : MonoBehaviour {
 
 		// userData must be set before Update and the pause or quit handlers use it.
 		initData();
+		AudioManager.instance.setSource(aSource);
 
         // getDisplayLanguage is passed Locale.US, so the language name comes back in English
         // whatever the device language is. That is why the plain comparisons against "Chinese" and

@@ -123,3 +123,17 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        // There is no art or sound here: every load gives a blank placeholder asset of the asked name.
+        public static Object Load(string path, System.Type systemTypeInstance)
+        {
+            Object asset = (Object)System.Activator.CreateInstance(systemTypeInstance);
+            asset.name = path;
+            return asset;
+        }
+    }
+}
