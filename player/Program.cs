@@ -8,6 +8,13 @@ public static class Program
     public static int Main(string[] args)
     {
         bool editor = args.Contains("--editor");
+        int server = Array.IndexOf(args, "--server");
+        if (server >= 0)
+        {
+            // The studio server's stand-in, for this run (point http_proxy at it).
+            Console.WriteLine("studio server on 127.0.0.1:" + new StudioServer(int.Parse(args[server + 1])).Port);
+            args = args.Where((a, i) => i != server && i != server + 1).ToArray();
+        }
         string scene = args.FirstOrDefault(a => !a.StartsWith("--"));
         Host.Setup(editor);
         Host.Start(scene ?? Host.SceneOrder[0]);

@@ -8,6 +8,10 @@ public class XMLParser {
 
    public XMLNode Parse(string content) {
       XMLNode rootNode = new XMLNode();
+      // No answer (an unreachable server) gives an empty tree, whose values read as null.
+      if (string.IsNullOrEmpty(content)) {
+         return rootNode;
+      }
       XmlDocument doc = new XmlDocument();
       doc.LoadXml(content);
       AddChildren(rootNode, doc);
