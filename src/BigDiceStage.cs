@@ -906,9 +906,10 @@ public class BigDiceStage : StageBase
 			d.throwAllDice(SORT);
 		}
 	
-		if(DiceSets[0].DiceScore == DiceSets[1].DiceScore)
+		// A tie is thrown again with the numbers that follow, without setting the seed again.
+		while(DiceSets[0].DiceScore == DiceSets[1].DiceScore)
 		{
-			ReThrowAllDiceSets(false);
+			foreach(DiceSet d in DiceSets) d.throwAllDice(false);
 			
 		}
 	}
