@@ -310,6 +310,7 @@ public class GamebitPlayer : MonoBehaviour
 
   public void StartShowOffChips()
   {
+    StartCoroutine(showOffChips());
   }
   //展示筹码
   private IEnumerator showOffChips()

@@ -1160,7 +1160,7 @@ public class GamebitStage : StageBase {
         }
         else if (ButtonNum == 0)
         {
-            okButton.onButtonDown();
+            okButton.onButtonUp();
         }
             
     }
@@ -1413,7 +1413,7 @@ public class GamebitStage : StageBase {
 				}
 				else if(buttonNum == 0) {
                     Debug.Log("EXIT");
-					quitButton.onButtonDown();	
+					quitButton.onButtonUp();	
 				}
 			}
 		}
@@ -1427,7 +1427,7 @@ public class GamebitStage : StageBase {
             else if (buttonNum == 0)
             {
                 Debug.Log("EXIT");
-                quitButton.onButtonDown();
+                quitButton.onButtonUp();
             }
         }
 	}
@@ -1450,7 +1450,7 @@ public class GamebitStage : StageBase {
                 else if (buttonNum == 0)
                 {
                     Debug.Log("QUIT");
-                    okButton.onButtonDown();
+                    okButton.onButtonUp();
                 }
             }
         }

@@ -368,7 +368,7 @@ public class StageBase : MonoBehaviour {
                         tbutton.onButtonUp();
                     }
                 }
-                if (tbutton != null && GameSetting.gameMode == GameMode.SLIP && Application.loadedLevelName == "PadGamebitStage" && GameSetting.gameType == GameType.ARCADE)
+                if (tbutton != null && GameSetting.gameMode == GameMode.SLIP && Application.loadedLevelName == "PadGameBitStage" && GameSetting.gameType == GameType.ARCADE)
                 {
                     GamebitPlayer _player1 = GameObject.Find("PlayZone_P1").GetComponent<GamebitPlayer>();
                     GamebitPlayer _player2 = GameObject.Find("PlayZone_P2").GetComponent<GamebitPlayer>();

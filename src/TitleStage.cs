@@ -149,10 +149,11 @@ public class TitleStage : StageBase
         indexDown.setButtonUpCb(onChooseIndexDown);
         indexDown.setButtonDownCb(onTapIndexDown);
         // Refill is offered only when the player has no chips left; otherwise the button is dimmed
-        // and its press does nothing.
+        // and its press and release do nothing.
         if (userData.chip > 0) {
 			addchipButton.setAlpha (0.3f);
 			addchipButton.setButtonDownCb(null);
+			addchipButton.setButtonUpCb(null);
 		} else {
 			addchipButton.setAlpha (1);
 			addchipButton.setButtonDownCb (onTapButton);
