@@ -20,7 +20,9 @@ public static class World
 
     static World()
     {
-        foreach (Type t in typeof(GameSetting).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        Type[] types = typeof(GameSetting).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).ToArray();
+        // Closed generic bases (the ad agents' events) hold statics of their own.
+        foreach (Type t in types.Concat(types.Select(t => t.BaseType).Where(b => b != null && b.IsConstructedGenericType)).Distinct())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
     }

@@ -21,7 +21,12 @@ public class AdmobAd
     public void DestroyBannerAd() { bannerHidden = true; }
 }
 
-public class AdmobAdAgent : MonoBehaviour
+public class AdmobAdAgent : AdAgent<AdmobAdAgent>
+{
+}
+
+// The event class of an ad plug-in: its events, and the listener kept across scenes. Each plug-in has its own.
+public class AdAgent<TPlugin> : MonoBehaviour
 {
     public static Action OnReceiveAd, OnPresentScreen, OnDismissScreen, OnLeaveApplication;
     public static Action<string> OnFailedToReceiveAd;
