@@ -44,7 +44,7 @@ public static class Host
         switch (words[0])
         {
             case "wait": Frames((int)Math.Round(float.Parse(rest, CultureInfo.InvariantCulture) / FrameTime)); break;
-            case "tap": Drag(new[] { rest, rest }); break;
+            case "tap": Drag(new[] { rest, rest, rest }); break;
             case "drag": Drag(words.Skip(1).ToArray()); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); Frames(1); break;
             case "joy": foreach (string b in words.Skip(1)) Input.PressButton(b); Frames(1); break;
@@ -59,12 +59,14 @@ public static class Host
         return !Engine.QuitRequested;
     }
 
-    /// <summary>Press on the first object, move across the others, release on the last.</summary>
+    /// <summary>Press on the first object (or screen point x,y), move across the others, release on the last.</summary>
     static void Drag(string[] names)
     {
         Vector3[] points = new Vector3[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
+            string[] xy = names[i].Split(',');
+            if (xy.Length == 2) { points[i] = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0); continue; }
             GameObject go = GameObject.Find(names[i]);
             if (go == null) { Console.WriteLine("no active object " + names[i]); return; }
             points[i] = ScreenPoint(go);

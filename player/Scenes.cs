@@ -68,7 +68,15 @@ public static class Scenes
                 Stage<TitleStage>();
                 break;
             case "LotteryStage":
-                Stage<LotteryStage>();
+                LotteryStage lottery = Stage<LotteryStage>();
+                for (int i = 1; i <= 3; i++)
+                {
+                    lottery.Dices.Add(Die("Dice" + i, anchor, 0));
+                    lottery.isStop.Add(false);
+                    UIBase prize = Make("PrizeInfo" + i, typeof(UIBase), anchor, false).GetComponent<UIBase>();
+                    Make("Text", typeof(tk2dTextMesh), prize.transform, false).GetComponent<tk2dTextMesh>().text = new[] { "100 Chips", "500 Chips", "Special Prize" }[i - 1];
+                    lottery.PrizeInfos.Add(prize);
+                }
                 break;
             case "JoystickDetect":
                 Stage<JoystickDetect>();
@@ -80,7 +88,7 @@ public static class Scenes
                 Stage<SampleInfo>();
                 break;
             default:
-                Stage<GamebitStage>();
+                Table(name);
                 break;
         }
     }
@@ -95,20 +103,84 @@ public static class Scenes
         if (GameObject.Find("CashplayAdapter") == null) new GameObject("CashplayAdapter").AddComponent<CashplayAdapter>();
     }
 
+    /// <summary>
+    /// The dice table: the stage object "Stage", its seats (two, or four in the arcade and pad scenes) with five dice,
+    /// the chip prefab, and the two bonus mini games. Each seat is its own touch area and join button.
+    /// </summary>
+    static void Table(string name)
+    {
+        bool arcade = name != "GamebitStage";
+        GamebitStage stage = Stage<GamebitStage>();
+        stage.gameObject.name = "Stage";
+        stage.PadVersion = name == "PadGameBitStage";
+        GameObject chip = Make("Chip", typeof(UIBase), null, false);
+        chip.tag = "Chips";
+        chip.AddComponent<BoxCollider>();
+        chip.AddComponent<Rigidbody>();
+        chip.AddComponent<ChipController>();
+        Engine.MakeAsset(chip);
+        for (int i = 1; i <= (arcade ? 4 : 2); i++)
+        {
+            GameObject seat = Hand((arcade ? "PlayZone_P" : "Player") + i, typeof(GamebitPlayer), 5, i);
+            seat.transform.position = arcade ? new Vector3(i % 2 == 1 ? 320 : 960, i <= 2 ? 540 : 180, 0) : new Vector3(360, i == 1 ? 300 : 900, 0);
+            GamebitPlayer player = seat.GetComponent<GamebitPlayer>();
+            for (int d = 0; d < 5; d++)
+            {
+                player.playerDice[d].transform.localPosition = new Vector3(-110 + 55 * d, -60, 0);
+                player.playerDice[d].pickArrow.transform.localPosition = new Vector3(-110 + 55 * d, -60, 0);
+            }
+            player.touchDetectArea = seat.GetComponent<UIButton>();
+            player.chipUI = chip;
+            Fill(player, seat.transform, 1);
+            stage.players.Add(player);
+            if (arcade) stage.JoinButton.Add(player.touchDetectArea);
+        }
+        foreach (MiniGameBase game in new MiniGameBase[] { MiniGame<MiniGame_Slot>(), MiniGame<MiniGame_HighLow>() })
+        {
+            game.GS = stage;
+            stage.MiniGames.Add(game);
+        }
+        Listeners();
+    }
+
+    static T MiniGame<T>() where T : MiniGameBase
+    {
+        T game = Make(typeof(T).Name, typeof(T), anchor, false).GetComponent<T>();
+        game.PrizeIcon = Make("PrizeIcon", typeof(UIBase), null, false).GetComponent<UIBase>();
+        Engine.MakeAsset(game.PrizeIcon.gameObject);
+        Fill(game, game.transform, 1);
+        for (int i = 1; i <= 3; i++) game.Dices.Add(Die("Dice" + i, game.transform, 0));
+        MiniGame_HighLow highLow = game as MiniGame_HighLow;
+        if (highLow != null)
+        {
+            highLow.isStop.AddRange(new[] { false, false, false });
+            highLow.leftTwoDiceNum.AddRange(new[] { 0, 0 });
+        }
+        for (int i = 0; i < game.transform.childCount; i++) game.transform.GetChild(i).gameObject.SetActive(false);
+        return game;
+    }
+
+    static UIDice Die(string name, Transform parent, int player)
+    {
+        UIDice die = Make(name, typeof(UIDice), parent, true).GetComponent<UIDice>();
+        die.PlayerNumber = player;
+        // Beside the die, not under it: the die's fades reach every sprite under it.
+        die.pickArrow = Make(name + "Arrow", typeof(UIBase), parent, false).GetComponent<UIBase>();
+        die.pickArrow.transform.position = die.transform.position;
+        return die;
+    }
+
     /// <summary>A button holding count dice, each with its pick arrow.</summary>
     static GameObject Hand(string name, Type type, int count, int player)
     {
-        GameObject hand = Make(name, type, anchor, true);
+        GameObject hand = Make(name, typeof(UIButton).IsAssignableFrom(type) ? type : typeof(UIButton), anchor, true);
+        if (hand.GetComponent(type) == null) hand.AddComponent(type);
         List<UIDice> dice = new List<UIDice>();
-        for (int i = 1; i <= count; i++)
-        {
-            UIDice die = Make("Dice" + i, typeof(UIDice), hand.transform, true).GetComponent<UIDice>();
-            die.PlayerNumber = player;
-            die.pickArrow = Make("pickArrow", typeof(UIBase), die.transform, false).GetComponent<UIBase>();
-            dice.Add(die);
-        }
+        for (int i = 1; i <= count; i++) dice.Add(Die("Dice" + i, hand.transform, player));
         DiceSet set = hand.GetComponent<DiceSet>();
         if (set != null) set.playerDice = dice;
+        GamebitPlayer seat = hand.GetComponent<GamebitPlayer>();
+        if (seat != null) seat.playerDice = dice;
         return hand;
     }
 

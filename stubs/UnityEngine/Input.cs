@@ -48,6 +48,8 @@ namespace UnityEngine
         public static void AddTouch(int fingerId, Vector2 position, TouchPhase phase)
         {
             touches.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
+            // As in the player's default, the first finger also drives the mouse.
+            if (fingerId == 0) SetMouse(position, phase != TouchPhase.Ended && phase != TouchPhase.Canceled);
         }
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
         public static void PressButton(string name) { buttonsDown.Add(name); buttonsHeld.Add(name); }
