@@ -177,4 +177,112 @@ public class TableTests
         int[] order = { 16, 17, 14, 15, 11, 12, 13, 9, 10, 7, 8, 5, 6, 3, 4, 0, 1, 2 };
         for (int i = 1; i < order.Length; i++) Assert.True(scores[order[i]] > scores[order[i - 1]], string.Join(",", hands[order[i]]));
     }
+
+    [Fact]
+    public void DuelPaysTheWinnerTwiceTheWagerAndTurnsTheButtonsToTheWinner()
+    {
+        GamebitStage stage = Play(GameMode.SLIP, "duelPlayButton");
+        GamebitPlayer first = stage.players[0], second = stage.players[1];
+        Assert.Equal(200, first.chip);
+        Assert.Equal(200, second.chip);
+        Until(() => stage.gamePhase == GamebitPhase.PHASE_PLAY);
+        World.Run("wait 0.1");
+        if (first.diceScore == second.diceScore) second.playerDice[0].diceNum = first.playerDice[0].diceNum % 6 + 1;
+        second.calculateDiceScore();
+        Until(() => stage.gamePhase == GamebitPhase.PHASE_RESULT);
+        bool firstWon = first.diceScore > second.diceScore;
+        Assert.Equal(firstWon ? 400 : 200, first.chip);
+        Assert.Equal(firstWon ? 200 : 400, second.chip);
+        Assert.True(Active(firstWon ? "DuelPlayerWinImg" : "DuelOpponentWinImg"));
+        Assert.Equal(firstWon ? 0f : 180f, World.Find<Transform>("nextRoundButton").localRotation.eulerAngles.z, 1);
+        World.Run("wait 1.2", "tap nextRoundButton");
+        Assert.Equal(firstWon ? 300 : 100, first.chip);
+        Assert.Equal(GamebitPhase.PHASE_CHIPIN, stage.gamePhase);
+    }
+
+    [Fact]
+    public void BonusGamesAfterRoundsPayChipsOrBonusAndTheirOkReturnsToBetting()
+    {
+        GamebitStage stage = Play(GameMode.SLIP, "singlePlayButton");
+        bool slot = false, highLow = false;
+        for (int round = 0; !(slot && highLow); round++)
+        {
+            Assert.True(round < 150);
+            Until(() => stage.gamePhase == GamebitPhase.PHASE_RESULT);
+            World.Run("wait 1.2", "tap nextRoundButton");
+            if (stage.gamePhase != GamebitPhase.PHASE_MINIGAME) continue;
+            MiniGameBase game = stage.MiniGames.Single(g => g.enabled);
+            int chips = UserData.instance.chip, bonus = UserData.instance.bonus;
+            World.Run("wait 0.7");
+            bool won;
+            if (game is MiniGame_Slot)
+            {
+                slot = true;
+                World.Run("tap MiniGame_Slot/Dice2");
+                won = game.Dices[1].diceNum == game.Dices[0].diceNum;
+                Assert.Equal(chips + (won ? 100 * game.Dices[0].diceNum : 0), UserData.instance.chip);
+            }
+            else
+            {
+                highLow = true;
+                World.Run("tap MiniGame_HighLow/Dice2", "wait 2.2");
+                int mine = game.Dices[1].diceNum;
+                won = mine >= game.Dices[0].diceNum && mine >= game.Dices[2].diceNum;
+                Assert.Equal(bonus + (won ? 10 * mine : 0), UserData.instance.bonus);
+            }
+            Assert.Equal(won, game.wonText.gameObject.activeSelf);
+            Assert.Equal(!won, game.wonNothingText.gameObject.activeSelf);
+            World.Run("tap okButton_mini");
+            Assert.False(game.enabled);
+            Assert.Equal(GamebitPhase.PHASE_CHIPIN, stage.gamePhase);
+        }
+    }
+
+    [Fact]
+    public void TheLotterySpendsTenBonusPaysByTheFaceAndItsOkGoesBackToTheTitle()
+    {
+        World.Start("TitleStage");
+        UserData.instance.bonus = 25;
+        World.Run("wait 0.5", "tap indexUp", "wait 0.6", "tap LottoScratcherButton", "wait 0.3");
+        Assert.Equal("LotteryStage", Application.loadedLevelName);
+        Assert.Equal(15, UserData.instance.bonus);
+        World.Run("wait 0.7", "tap Dice2", "wait 1.1");
+        int face = World.Find<UIDice>("Dice2").diceNum;
+        Assert.Equal(1000 + (face == 1 ? 100 : face == 2 ? 500 : 0), UserData.instance.chip);
+        Assert.Equal(face <= 3 ? "congrats , You won\n" + new[] { "100 Chips", "500 Chips", "Special Prize" }[face - 1] : "try again next time", Text("ResultInfo"));
+        Assert.Equal(1000 + (face == 1 ? 100 : face == 2 ? 500 : 0), int.Parse(Text("ChipsTxt")));
+        World.Run("tap OK", "wait 0.1");
+        Assert.Equal("TitleStage", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void TheLotteryIsRefusedBelowTenBonus()
+    {
+        World.Start("TitleStage");
+        UserData.instance.bonus = 9;
+        World.Run("wait 0.5", "tap indexUp", "wait 0.6", "tap LottoScratcherButton", "wait 0.5");
+        Assert.Equal("TitleStage", Application.loadedLevelName);
+        Assert.Equal(9, UserData.instance.bonus);
+    }
+
+    [Fact]
+    public void PlayerDataIsSavedOnPauseAndQuitAndReadOnTheNextLaunch()
+    {
+        World.Start("TitleStage");
+        World.Run("wait 0.2");
+        Assert.Equal(1000, PlayerPrefs.GetInt("UserChip"));
+        UserData.instance.bonus = 7;
+        World.Run("pause");
+        Assert.Equal(7, PlayerPrefs.GetInt("UserBonus"));
+        UserData.instance.chip = 640;
+        UserData.instance.jp3 = 2;
+        UserData.instance.singleWinNum = 4;
+        World.Run("quit");
+        World.Start("TitleStage", keepPrefs: true);
+        World.Run("wait 0.2");
+        Assert.Equal("640", Text("chipTxt"));
+        Assert.Equal("7", Text("bonusTxt"));
+        Assert.Equal("JP\n2", Text("JP3"));
+        Assert.Equal(4, UserData.instance.singleWinNum);
+    }
 }
