@@ -11,6 +11,8 @@ public class TableTests
     {
         for (int i = 0; i < 400 && !done(); i++) World.Run("wait 0.1");
         Assert.True(done());
+        // The phase's setup runs on the frame after it is set.
+        World.Run("wait 0.1");
     }
 
     static string Text(string name) { return World.Find<tk2dTextMesh>(name).text; }
