@@ -51,6 +51,10 @@ public class BigDiceStageTests
         Assert.Equal("Best : 5", Text("ResultText_Best"));
         Assert.Equal(5, PlayerPrefs.GetInt("OneLifeHighScore"));
         Assert.Equal(5, GameSetting.LastGameScore);
+        // The result board's buttons, moved out of the hidden pause set, wake and fade in.
+        World.Run("wait 1");
+        Assert.Equal(1f, World.Find<tk2dSprite>("MiddleCenter/RestartBtn").color.a);
+        Assert.Equal(1f, World.Find<tk2dSprite>("MiddleCenter/quitButton").color.a);
     }
 
     [Fact]

@@ -66,6 +66,20 @@ public class CashplayTests
     }
 
     [Fact]
+    public void AMatchStartedAfterSeveralArrivalsAtTheTitleStartsOnce()
+    {
+        World.Start("BigDiceTitle");
+        for (int i = 0; i < 3; i++)
+            World.Run("wait 2.5", "tap TutorialBtn", "wait 3.5", "tap P1Btn", "wait 1", "tap P2Btn", "wait 2");
+        Assert.Equal("BigDiceTitle", Application.loadedLevelName);
+        World.Log.Clear();
+        GameObject.Find("CashplayAdapter").GetComponent<CashplayAdapter>().onGameStarted("match-1");
+        World.Run("wait 1.2");
+        Assert.Single(World.Log, l => l.StartsWith("Game started"));
+        Assert.Single(World.Log, l => l.StartsWith("== scene"));
+    }
+
+    [Fact]
     public void PausingTheAppDuringAMatchForfeitsIt()
     {
         StartMatch("match-7");

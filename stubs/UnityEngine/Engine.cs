@@ -86,13 +86,18 @@ namespace UnityEngine
                 if (mb.started && Runs(mb)) Message(mb, "OnGUI", null, false);
             GUI.EndFrame();
             Input.EndFrame();
+            KillDoomed();
+            if (pendingLevel != null) SwitchScene();
+        }
+
+        static void KillDoomed()
+        {
             foreach (KeyValuePair<Object, float> d in doomed.ToList())
             {
                 if (d.Value > Time.time) continue;
                 doomed.Remove(d);
                 Kill(d.Key);
             }
-            if (pendingLevel != null) SwitchScene();
         }
 
         /// <summary>Sends a message to every behaviour of the active objects (OnApplicationPause, OnApplicationQuit).</summary>
@@ -130,6 +135,8 @@ namespace UnityEngine
             foreach (GameObject g in objects.Skip(first).ToList())
                 if (!g.isAsset && g.activeInHierarchy)
                     foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList()) Activate(mb);
+            // What the scene destroyed in its own Awake is gone before the first frame.
+            KillDoomed();
         }
 
         internal static void Activate(MonoBehaviour mb)

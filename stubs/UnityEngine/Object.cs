@@ -68,9 +68,15 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (mActive == value) return;
+            Rewake(() => mActive = value);
+        }
+
+        // Runs a change (active flag or parent) and wakes or disables each object whose activeInHierarchy it turned.
+        internal void Rewake(Action change)
+        {
             List<GameObject> tree = Engine.Tree(this);
             bool[] before = tree.Select(g => g.activeInHierarchy).ToArray();
-            mActive = value;
+            change();
             for (int i = 0; i < tree.Count; i++)
             {
                 bool after = tree[i].activeInHierarchy;
@@ -221,16 +227,19 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        // Setting the parent keeps the world position, as in Unity.
+        // Setting the parent keeps the world position and wakes or disables what it turns on or off, as in Unity.
         public Transform parent
         {
             get { return mParent; }
             set
             {
                 Vector3 p = position;
-                if (mParent != null) mParent.children.Remove(this);
-                mParent = value;
-                if (value != null) value.children.Add(this);
+                gameObject.Rewake(() =>
+                {
+                    if (mParent != null) mParent.children.Remove(this);
+                    mParent = value;
+                    if (value != null) value.children.Add(this);
+                });
                 position = p;
             }
         }
