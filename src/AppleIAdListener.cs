@@ -20,10 +20,13 @@ public class AppleIAdListener : MonoBehaviour
     {
         Cashplay.Client.OnGameStarted += (matchId) =>
         {
-            // The seed comes from the match id hash, so the same match id gives the same seed.
+            // The seed comes from a hash of the match id's characters (hash * 31 + char) that is the same
+            // in every run, so the same match id gives the same seed.
+            int hash = 0;
+            foreach (char c in matchId) hash = hash * 31 + c;
             // Mathf.Abs keeps the value from being negative, except for int.MinValue.
-            GameSetting.RanSeed = Mathf.Abs(matchId.GetHashCode());
-            Debug.Log("Game started::MatchID : " + Mathf.Abs(matchId.GetHashCode()).ToString() + " From " + matchId.ToString());
+            GameSetting.RanSeed = Mathf.Abs(hash);
+            Debug.Log("Game started::MatchID : " + Mathf.Abs(hash).ToString() + " From " + matchId.ToString());
             // Moving to the game stage only happens from the title scene.
             if(Application.loadedLevelName == "BigDiceTitle")
             {

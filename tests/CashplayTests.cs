@@ -50,7 +50,8 @@ public class CashplayTests
     {
         BigDiceStage stage = StartMatch("match-42");
         Assert.True(GameSetting.isCashplay);
-        Assert.Equal(Mathf.Abs("match-42".GetHashCode()), GameSetting.RanSeed);
+        // "match-42" by hash * 31 + char: the same seed in every run.
+        Assert.Equal(296862598, GameSetting.RanSeed);
         Assert.True(AdmobAd.Instance().bannerHidden && AppleIAd.Instance().bannerHidden);
         World.Run("key Escape");
         Assert.False(stage.isPause);
