@@ -15,6 +15,13 @@ public static class Program
             Console.WriteLine("studio server on 127.0.0.1:" + new StudioServer(int.Parse(args[server + 1])).Port);
             args = args.Where((a, i) => i != server && i != server + 1).ToArray();
         }
+        int promo = Array.IndexOf(args, "--promo");
+        if (promo >= 0)
+        {
+            // Stands in for the promotion's opener, which is not in src/: the type the promotion screen shows.
+            GameSetting.PromotionType = (PromoType)Enum.Parse(typeof(PromoType), args[promo + 1]);
+            args = args.Where((a, i) => i != promo && i != promo + 1).ToArray();
+        }
         string scene = args.FirstOrDefault(a => !a.StartsWith("--"));
         Host.Setup(editor);
         Host.Start(scene ?? Host.SceneOrder[0]);

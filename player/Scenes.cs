@@ -40,7 +40,9 @@ public static class Scenes
                 new GameObject("LogoScene").AddComponent<LogoScene>().Logo = logo.GetComponent<GUITexture>();
                 break;
             case "BigDiceTitle":
-                Stage<BigDiceTitleStage>();
+                BigDiceTitleStage title = Stage<BigDiceTitleStage>();
+                // The loading overlay starts hidden; the title shows it only while loading.
+                foreach (UIBase piece in new[] { title.LoadText, title.LoadingUI, title.LoadingUI_Bot }) piece.hide();
                 Listeners();
                 break;
             case "BigDiceTutorial":
@@ -57,6 +59,8 @@ public static class Scenes
                 foreach (string part in new[] { "How2Play", "ModeText", "Touch2Play" }) Make(part, typeof(UIBase), big.StartBtn.transform, false);
                 foreach (UIButton b in new[] { big.ResumeBtn, big.RestartBtn, big.quitButton }) b.transform.parent = big.PauseBtnSet.transform;
                 big.PauseBtnSet.SetActive(false);
+                // The answer and result pieces start hidden; the stage fades them in.
+                foreach (UIBase piece in new[] { big.RightWrongUI, big.MessageUI, big.ResultTitle, big.ResultFlash1, big.ResultFlash2, big.ResultText_Score, big.ResultText_Best }) piece.hide();
                 for (int i = 0; i < 3; i++) big.TutorialCollections.Add(Make("Collection" + i, typeof(tk2dSpriteCollectionData), null, false).GetComponent<tk2dSpriteCollectionData>());
                 Listeners();
                 break;
