@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Xml;
 using System;
+using System.Security;
 
 public class EvdatorServer : MonoBehaviour
 {
@@ -152,8 +153,13 @@ public class EvdatorServer : MonoBehaviour
             {
 
                 string ranString = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+                // 沒有儲存的帳號時，以時間加一個隨機字母做新帳號
+                if (String.IsNullOrEmpty(Username))
+                {
+                    Username = System.DateTime.Now.ToString(datePatt) + ranString[UnityEngine.Random.Range(0, ranString.Length)];
+                }
 
-                Password = Username.Substring(0, 5);
+                Password = Username.Substring(0, Math.Min(5, Username.Length));
 
                 // 無法取得資訊時，代表背號不存在,可直接先行創建一個新玩家
                 StartCoroutine(CheckAccountExistance(Username, Password, "Mobile"));
@@ -166,7 +172,7 @@ public class EvdatorServer : MonoBehaviour
     public void CheckMobileAccountExistance(string ID)
     {
 
-        string pass = ID.Substring(0, 5);
+        string pass = ID.Substring(0, Math.Min(5, ID.Length));
         StartCoroutine(CheckAccountExistance(ID, pass, @"Mobile"));
 
     }
@@ -174,8 +180,8 @@ public class EvdatorServer : MonoBehaviour
     // 檢查有無此玩家號碼
     public IEnumerator CheckAccountExistance(string UserName, string Password, string Type)
     {
-        string InputString = @"<Root><Player><Command>Login</Command><Username>facebook:" + UserName + "</Username><Password>" + Password + "</Password>Options<Type>" + Type + "</Type></Player></Root>";
-        string xmlString = WWW.UnEscapeURL(InputString);
+        string InputString = @"<Root><Player><Command>Login</Command><Username>facebook:" + SecurityElement.Escape(UserName) + "</Username><Password>" + SecurityElement.Escape(Password) + "</Password>Options<Type>" + SecurityElement.Escape(Type) + "</Type></Player></Root>";
+        string xmlString = InputString;
 
 
 
@@ -207,8 +213,8 @@ public class EvdatorServer : MonoBehaviour
 
     public IEnumerator Login(string UserName, string Password, string Type)
     {
-        string InputString = @"<Root><Player><Command>Login</Command><Username>" + UserName + "</Username><Password>" + Password + "</Password>Options<Type>" + Type + "</Type></Player></Root>";
-        string xmlString = WWW.UnEscapeURL(InputString);
+        string InputString = @"<Root><Player><Command>Login</Command><Username>" + SecurityElement.Escape(UserName) + "</Username><Password>" + SecurityElement.Escape(Password) + "</Password>Options<Type>" + SecurityElement.Escape(Type) + "</Type></Player></Root>";
+        string xmlString = InputString;
 
         WWWForm form = new WWWForm();
         form.AddField("xml", xmlString);

@@ -50,6 +50,32 @@ public class StudioServerTests
             client.CheckMobileAccountExistance("mobile7");
             Until(() => World.Log.Any(l => l.StartsWith("Existance :")));
             Assert.Contains("Existance :New", World.Log);
+
+            // Markup in a name is sent as text, and an id shorter than five characters is its own password.
+            EvdatorServer.DLString = string.Empty;
+            client.StartCoroutine(client.Login("a<b>&c", "p", "Mobile"));
+            Until(() => EvdatorServer.DLString != string.Empty);
+            Assert.Equal("a<b>&c", new XMLParser().Parse(EvdatorServer.DLString).GetValue("Root>0>Player>0>Username>0>_text"));
+            World.Log.Clear();
+            client.CheckMobileAccountExistance("m7");
+            Until(() => World.Log.Any(l => l.StartsWith("Existance :")));
+            Assert.Contains("Existance :New", World.Log);
+        }
+        finally { server.Stop(); HttpClient.DefaultProxy = new WebProxy(); }
+    }
+
+    [Fact]
+    public void WithNoStoredAccountTheQueryMakesANewOneAndChecksIt()
+    {
+        StudioServer server = new StudioServer(0);
+        try
+        {
+            EvdatorServer client = Client(server.Port);
+            client.QueryServer();
+            Until(() => World.Log.Any(l => l.StartsWith("Existance :")));
+            Assert.Contains("Existance :New", World.Log);
+            Assert.False(string.IsNullOrEmpty(EvdatorServer.Username));
+            Assert.Equal(EvdatorServer.Username.Substring(0, 5), EvdatorServer.Password);
         }
         finally { server.Stop(); HttpClient.DefaultProxy = new WebProxy(); }
     }
