@@ -92,23 +92,22 @@ public class ArcadeTitleStage : StageBase {
                     }
                     ID.Add(new InputData(joystick, Button));
                 }
+            }
 
-                // Buttons 15 to 19 fold onto 0 to 4, e.g. J1B19 is recorded as joystick 1, button
-                // 4.
-                for (int HighButtonNum = 15; HighButtonNum < 20; HighButtonNum++)
+            // Buttons 15 to 19 fold onto 0 to 4, e.g. J1B19 is recorded as joystick 1, button
+            // 4.
+            for (int HighButtonNum = 15; HighButtonNum < 20; HighButtonNum++)
+            {
+                if (Input.GetButtonDown("J" + JoystickNum.ToString() + "B" + HighButtonNum.ToString()))
                 {
-                    if (Input.GetButtonDown("J" + JoystickNum.ToString() + "B" + HighButtonNum.ToString()))
+                    int Button = HighButtonNum;
+                    if (Button >= 15)
                     {
-                        int Button = HighButtonNum;
-                        if (Button >= 15)
-                        {
-                            Button -= 15;
-                        }
-                        ID.Add(new InputData(JoystickNum, Button));
-                        Debug.Log("J" + JoystickNum.ToString() + "B" + Button.ToString());
+                        Button -= 15;
                     }
+                    ID.Add(new InputData(JoystickNum, Button));
+                    Debug.Log("J" + JoystickNum.ToString() + "B" + Button.ToString());
                 }
-
             }
 
 

@@ -1025,7 +1025,8 @@ public class GamebitPlayer : MonoBehaviour
     if (foldImg)
     {
       hideDices();
-      mStatusTxt.gameObject.SetActive(false);
+      if (mStatusTxt)
+        mStatusTxt.gameObject.SetActive(false);
       foldImg.sprite.SetSprite("Text_GameOver-ENG");
       foldImg.show();
       foldImg.transform.localPosition  = new Vector3(0,-85,-7);

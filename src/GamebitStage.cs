@@ -128,8 +128,8 @@ public class GamebitStage : StageBase {
             players[0].chipTxt.textMesh.Commit();
 
             players[1].chipTxt.textMesh.anchor = TextAnchor.MiddleCenter;
-            players[0].chip -= 100;
-            players[1].chip -= 100;
+            players[0].chip -= GameSetting.wager;
+            players[1].chip -= GameSetting.wager;
 
 			tableMask.hide();
 			
@@ -265,8 +265,8 @@ public class GamebitStage : StageBase {
         {
             foreach (InputData Item in ID)
             {
-                // Joystick numbers start at 1 and player indices at 0, hence the -1. With four
-                // seats, a press from joystick 5 in this range would index past the list.
+                // Joystick numbers start at 1 and player indices at 0, hence the -1. A press from
+                // joystick 5 (index -1 or 4) has no seat and is ignored.
                 joystick_onPlayerJoin(Item.JoyStick - 1, Item.Button);
             }
         }
@@ -415,7 +415,8 @@ public class GamebitStage : StageBase {
 
                         }
                         Crown.show();
-                        PassTheCrown(PlayerWthHighScore);
+                        if (PlayerWthHighScore != null)
+                            PassTheCrown(PlayerWthHighScore);
 
                         if (CurrentPlayerNum != -1)
                         {
@@ -551,8 +552,8 @@ public class GamebitStage : StageBase {
                         }
 
                         // End of one ladder turn. The thrower either takes the lead, stays in
-                        // because they beat the second-best score, or folds with their score
-                        // lowered by one so that they lose ties.
+                        // because they beat the score just above their own, or folds with their
+                        // score lowered by one so that they lose ties.
                         if (GameSetting.gameMode == GameMode.LADDER)
                         {
                             if (countDownTime == 0)
@@ -569,8 +570,9 @@ public class GamebitStage : StageBase {
                                     }
                                 }
 
-                                // Sort by score from highest to lowest, so SortPlayer[Count-2] is
-                                // the second-best score among players still in.
+                                // Sort by score from highest to lowest. The thrower was picked as the
+                                // lowest player still in and is sorted with the score from before
+                                // the throw, so SortPlayer[Count-2] is the next score up the ladder.
                                 SortPlayer.Sort(delegate(PlayerNScore x, PlayerNScore y)
                                 {
                                     return -x.Score.CompareTo(y.Score);
@@ -815,9 +817,9 @@ public class GamebitStage : StageBase {
             }
             userData.SingleGameNum++;
             
-			// Story mode offers another round only while the saved chip balance is positive.
-			// Otherwise the only choice is to leave.
-			if(userData.chip > 0){
+			// Story mode offers another round only while the saved chip balance is positive, or
+			// when a win is about to pay. Otherwise the only choice is to leave.
+			if(userData.chip > 0 || players[0].diceScore > players[1].diceScore){
 				nextRoundButton.gameObject.SetActive(true);
                 nextRoundButton.fade(0, 1, 1);
 				quitButton.gameObject.SetActive(true);
@@ -1141,6 +1143,8 @@ public class GamebitStage : StageBase {
         // The joystick index is the seat index. Button 2 toggles joining, button 3 presses start,
         // and button 0 presses OK.
         int PlayerNum = JoyStickNum;
+        if (PlayerNum < 0 || PlayerNum >= players.Count)
+            return;
         if (!players[PlayerNum].isUser && ButtonNum == 2)
         {
             players[PlayerNum].isUser = true;

@@ -67,9 +67,8 @@ public class JoystickDetect : MonoBehaviour {
                     {
                         Button -= 15;
                     }
-                    // Stores the unfolded number while the log shows the folded one, e.g. J2B17 is
-                    // stored as 17 but logged as J2B2.
-                    ID.Add(new InputData(JoystickNum, ButtonNum));
+                    // Stored and logged folded, e.g. J2B17 as J2B2.
+                    ID.Add(new InputData(JoystickNum, Button));
                     Debug.Log("J" + JoystickNum.ToString() + "B" + Button.ToString());
                 }
 

@@ -79,9 +79,8 @@ public class MiniGame_HighLow : MiniGameBase {
 	void Update () {
 		if(canSelect)
 		{
-			// Uses fixedDeltaTime while switchProgress uses deltaTime, so the shake sound is paced
-			// by the fixed step, not the frame time.
-			progress += Time.fixedDeltaTime;
+			// Both timers use the frame time, so the shake sound repeats every SFXPeriod seconds.
+			progress += Time.deltaTime;
 		
 			switchProgress += Time.deltaTime;
 			

@@ -34,8 +34,8 @@ public class TitleStage : StageBase
     bool MovingUp = false;
     bool MovingDown = false;
     /// <summary>
-    /// Range is -3..0 when hasSlipMode is true: 0 shows the slip dice button, -1 click, -2 pick, -3
-    /// lotto. Stepping past either end wraps to the other.
+    /// Range is -3..0 when hasSlipMode is true (-3..-1 when it is false): 0 shows the slip dice
+    /// button, -1 click, -2 pick, -3 lotto. Stepping past either end wraps to the other.
     /// </summary>
     public int gameModeIndex = 0;
     public bool hasSlipMode = true;
@@ -99,11 +99,10 @@ public class TitleStage : StageBase
         // Wrap from past the lotto end back to the first mode.
         if (gameModeIndex < -3)
         {
-            gameModeIndex = 0;
+            gameModeIndex = hasSlipMode ? 0 : -1;
         }
-        // With slip mode, going right from 0 wraps to lotto at -3. Without slip mode nothing caps
-        // the index above 0 here.
-        if (hasSlipMode && gameModeIndex > 0)
+        // Going right from the first mode (0, or -1 without slip mode) wraps to lotto at -3.
+        if (gameModeIndex > (hasSlipMode ? 0 : -1))
         {
             gameModeIndex = -3;
         }
@@ -244,9 +243,8 @@ public class TitleStage : StageBase
             // Fakes a 500 pixel rightward drag from the last press so Swipe steps the index up by
             // one, same as a real swipe.
             Omega = Input.mousePosition + new Vector3(500f, 0f, 0f);
+            Swipe();
         }
-        // Runs even when the release was on another button, re-using the previous Omega.
-        Swipe();
     }
     private void onChooseIndexDown(UIButton button, params System.Object[] args)
     {
@@ -254,8 +252,8 @@ public class TitleStage : StageBase
         {
             GameSetting.buttonUpTouched.smoothScale(new Vector3(1f, 1f, 1f), 0.05f);
             Omega = Input.mousePosition - new Vector3(500f, 0f, 0f);
+            Swipe();
         }
-        Swipe();
     }
     private void showSubMenu()
 	{
@@ -330,6 +328,8 @@ public class TitleStage : StageBase
     {
         userData.addChip(GameSetting.defaultchip);
 		userData.addChipTimes++;
+        // With chips again, the menu dims the refill button and drops its callbacks.
+        showMainMenu();
         TapedButton.smoothScale(new Vector3(1f, 1f, 1f), 0.05f);
         Invoke("setchip", 0.3f);
     }

@@ -42,8 +42,10 @@ public class ArcadeTests
         Assert.Equal("ArcadeGameBitStage", Application.loadedLevelName);
         Assert.Equal(GameMode.LADDER, GameSetting.gameMode);
         Assert.Equal(GameType.ARCADE, GameSetting.gameType);
+        // A high button folds onto its low one and is taken once.
         World.Start("PadTitle");
-        World.Run("joy J1B2", "wait 0.9");
+        World.Run("joy J1B17", "wait 0.9");
+        Assert.Single(World.Log, l => l.StartsWith("Change Stage"));
         Assert.Equal("PadGameBitStage", Application.loadedLevelName);
         Assert.Equal(GameMode.CLICK, GameSetting.gameMode);
     }
@@ -54,6 +56,9 @@ public class ArcadeTests
         GamebitStage stage = Table("J1B4");
         Assert.Equal(GameMode.SLIP, GameSetting.gameMode);
         World.Run("tap PlayZone_P3", "tap PlayZone_P4", "tap PlayZone_P4", "joy J1B3");
+        // A fifth joystick has no seat.
+        World.Run("joy J5B2", "joy J5B17");
+        Assert.DoesNotContain(World.Log, l => l.Contains("Exception"));
         Assert.Equal(GamebitPhase.PHASE_JOIN, stage.gamePhase);
         Assert.Equal("Player3\nJoin", World.Find<tk2dTextMesh>("PlayZone_P3/mJoinTxt").text);
         World.Run("joy J1B2", "tap startButton");
@@ -173,7 +178,7 @@ public class ArcadeTests
         World.Start("JoystickDetect");
         World.Run("joy J1B0 J2B18");
         Assert.Contains("label: Joystick1Button0", GUI.Drawn);
-        Assert.Contains("label: Joystick2Button18", GUI.Drawn);
+        Assert.Contains("label: Joystick2Button3", GUI.Drawn);
         World.Run("wait 0.1");
         Assert.DoesNotContain(GUI.Drawn, d => d.Contains("Joystick1"));
         World.Run("joy J1B0 J1B1 J2B2");

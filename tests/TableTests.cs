@@ -52,6 +52,12 @@ public class TableTests
         // With chips, the dimmed refill button does nothing.
         World.Run("tap addchipButton", "wait 0.4");
         Assert.Equal(1000, UserData.instance.chip);
+        // Without slip mode the arrows wrap between click (-1) and lotto (-3).
+        title.hasSlipMode = false;
+        World.Run("tap indexUp");
+        Assert.Equal(-3, title.gameModeIndex);
+        World.Run("tap indexDown", "wait 0.6");
+        Assert.Equal(-1, title.gameModeIndex);
         World.Run("tap clickDiceButton", "wait 0.3");
         Assert.Equal(GameMode.CLICK, GameSetting.gameMode);
         Assert.False(Active("clickDiceButton"));
@@ -68,7 +74,7 @@ public class TableTests
         UserData.instance.chip = 0;
         World.Run("wait 0.5", "tap slipDiceButton", "wait 0.3", "tap singlePlayButton", "wait 0.5");
         Assert.Equal("TitleStage", Application.loadedLevelName);
-        World.Run("tap backMenuButton", "wait 0.4", "tap addchipButton", "wait 0.4");
+        World.Run("tap backMenuButton", "wait 0.4", "tap addchipButton", "wait 0.4", "tap addchipButton", "wait 0.4");
         Assert.Equal(1000, UserData.instance.chip);
         Assert.Equal(1, UserData.instance.addChipTimes);
         Assert.Equal("1000", Text("chipTxt"));
