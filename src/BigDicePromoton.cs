@@ -94,21 +94,20 @@ public class BigDicePromoton : StageBase
                     }
                     ID.Add(new InputData(joystick, Button));
                 }
+            }
 
-                for (int HighButtonNum = 15; HighButtonNum < 20; HighButtonNum++)
+            for (int HighButtonNum = 15; HighButtonNum < 20; HighButtonNum++)
+            {
+                if (Input.GetButtonDown("J" + JoystickNum.ToString() + "B" + HighButtonNum.ToString()))
                 {
-                    if (Input.GetButtonDown("J" + JoystickNum.ToString() + "B" + HighButtonNum.ToString()))
+                    int Button = HighButtonNum;
+                    if (Button >= 15)
                     {
-                        int Button = HighButtonNum;
-                        if (Button >= 15)
-                        {
-                            Button -= 15;
-                        }
-                        ID.Add(new InputData(JoystickNum, Button));
-                        Debug.Log("J" + JoystickNum.ToString() + "B" + Button.ToString());
+                        Button -= 15;
                     }
+                    ID.Add(new InputData(JoystickNum, Button));
+                    Debug.Log("J" + JoystickNum.ToString() + "B" + Button.ToString());
                 }
-
             }
 
 

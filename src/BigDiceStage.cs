@@ -233,9 +233,9 @@ public class BigDiceStage : StageBase
 		// sprite collection index and name suffix differ.
 		if(LanguageSuffix == "_CHT")
 		{
-			StartBtn.transform.GetChild(2).GetComponent<UIBase>().sprite.SetSprite(TutorialCollections[0],"Tutorial-How2Play_CHT");
+			StartBtn.transform.GetChild(0).GetComponent<UIBase>().sprite.SetSprite(TutorialCollections[0],"Tutorial-How2Play_CHT");
 
-			StartBtn.transform.GetChild(0).GetComponent<UIBase>().sprite.SetSprite(TutorialCollections[0],"Tutorial-Touch2Play_CHT");
+			StartBtn.transform.GetChild(2).GetComponent<UIBase>().sprite.SetSprite(TutorialCollections[0],"Tutorial-Touch2Play_CHT");
 
 			if(GameSetting.gameMode == GameMode.BIG_ONELIFE)
 			{
@@ -626,9 +626,9 @@ public class BigDiceStage : StageBase
 			{
 				phaseTimer += Time.deltaTime;
 			}
-			// The one-minute clock runs in every phase, standby included, but not while paused.
-			// Beeps play once per second during the last 9 seconds, up to the result phase.
-			if(GameSetting.gameMode == GameMode.BIG_ONEMIN)
+			// The one-minute clock runs from Start in every phase, standby included, but not while
+			// paused. Beeps play once per second during the last 9 seconds, up to the result phase.
+			if(GameSetting.gameMode == GameMode.BIG_ONEMIN && mGamePhase != GamebitPhase.NONE)
 			{
 				OneMinTimer += Time.deltaTime;
 				int tmpNum = (int)(60f - OneMinTimer);
@@ -1114,11 +1114,12 @@ public class BigDiceStage : StageBase
 	
 	
 	/// <summary>
-	/// In cash play, an app pause or quit forfeits the match with the tournament service.
+	/// In cash play, an app pause or quit forfeits the match with the tournament service; a resume
+	/// does not.
 	/// </summary>
-	void OnApplicationPause()
+	void OnApplicationPause(bool pause)
 	{
-		if(GameSetting.gameMode == GameMode.BIG_CASHPLAY)
+		if(pause && GameSetting.gameMode == GameMode.BIG_CASHPLAY)
 		{
 			Cashplay.Client.ForfeitGame();
 		}

@@ -267,18 +267,18 @@ public class BigDiceTitleStage : StageBase
                     }
                     ID.Add(new InputData(JoystickNum,ButtonNum));
                 }
-                for (int k = 15; k < 20; k++)
+            }
+            for (int k = 15; k < 20; k++)
+            {
+                if (Input.GetButtonDown("J" + i + "B" + k) == true)
                 {
-                    if (Input.GetButtonDown("J" + i + "B" + k) == true)
+                    int ButNum = k;
+                    if (ButNum >= 15)
                     {
-                        int ButNum = k;
-                        if (ButNum >= 15)
-                        {
-                            ButNum = k - 15;
-                        }
-                        ID.Add(new InputData(i,ButNum));
-                        Debug.Log("J" + i + "B" + ButNum);
+                        ButNum = k - 15;
                     }
+                    ID.Add(new InputData(i,ButNum));
+                    Debug.Log("J" + i + "B" + ButNum);
                 }
             }
         }
@@ -412,7 +412,9 @@ public class BigDiceTitleStage : StageBase
     {
         // Joystick buttons 0, 2 and 4 punch the matching button and switch stage after 0.8 s,
         // which is before the one-second punch ends. Other buttons do nothing, and joystickNum is
-        // not read.
+        // not read. Nothing is chosen while the ad overlay has the buttons disabled.
+        if (!oneLifeBtn.collider.enabled)
+            return;
         if (buttonNum == 0)
         {
             iTween.PunchScale(oneLifeBtn.gameObject, Vector3.one * 0.2f, 1f);
@@ -425,7 +427,8 @@ public class BigDiceTitleStage : StageBase
         }
         else if (buttonNum == 4)
         {
-            iTween.PunchScale(PlayCashBtn.gameObject, Vector3.one * 0.2f, 1f);
+            if (PlayCashBtn)
+                iTween.PunchScale(PlayCashBtn.gameObject, Vector3.one * 0.2f, 1f);
             Invoke("goToGameBitStage", 0.8f);
         }
     }

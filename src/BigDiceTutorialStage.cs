@@ -37,7 +37,7 @@ public class BigDiceTutorialStage : StageBase
         if (LanguageSuffix == "_CHT")
         {
             P1Btn.sprite.SetSprite(ColleCHT, "Tutorial-1" + LanguageSuffix);
-            P2Btn.sprite.SetSprite(ColleCHT, "Toturial-\u001C2" + LanguageSuffix);
+            P2Btn.sprite.SetSprite(ColleCHT, "Tutorial-2" + LanguageSuffix);
         }
         else if (LanguageSuffix == "_JPN")
         {
@@ -110,18 +110,18 @@ public class BigDiceTutorialStage : StageBase
                     }
                     ID.Add(new InputData(JoystickNum, ButtonNum));
                 }
-                for (int k = 15; k < 20; k++)
+            }
+            for (int k = 15; k < 20; k++)
+            {
+                if (Input.GetButtonDown("J" + i + "B" + k) == true)
                 {
-                    if (Input.GetButtonDown("J" + i + "B" + k) == true)
+                    int ButNum = k;
+                    if (ButNum >= 15)
                     {
-                        int ButNum = k;
-                        if (ButNum >= 15)
-                        {
-                            ButNum = k - 15;
-                        }
-                        ID.Add(new InputData(i, ButNum));
-                        Debug.Log("J" + i + "B" + ButNum);
+                        ButNum = k - 15;
                     }
+                    ID.Add(new InputData(i, ButNum));
+                    Debug.Log("J" + i + "B" + ButNum);
                 }
             }
         }

@@ -4,11 +4,11 @@ using Xunit;
 
 public class BigDiceStageTests
 {
-    static BigDiceStage Begin(GameMode mode)
+    static BigDiceStage Begin(GameMode mode, float linger = 0.1f)
     {
         World.Start("BigDiceStageTwo");
         GameSetting.gameMode = mode;
-        World.Run("wait 0.1", "tap StartBtn");
+        World.Run("wait " + linger.ToString(System.Globalization.CultureInfo.InvariantCulture), "tap StartBtn");
         BigDiceStage stage = World.Find<BigDiceStage>("BigDiceStage");
         NextPlay(stage);
         return stage;
@@ -74,7 +74,8 @@ public class BigDiceStageTests
     [Fact]
     public void OneMinuteCostsASecondForAWrongTapAndEndsAfterSixtySeconds()
     {
-        BigDiceStage stage = Begin(GameMode.BIG_ONEMIN);
+        // Time on the start screen is not taken from the minute.
+        BigDiceStage stage = Begin(GameMode.BIG_ONEMIN, 10);
         World.Run("tap " + Set(stage, false));
         Assert.Equal("minus1sec", World.Find<tk2dSprite>("MessageUI").spriteName);
         Assert.Equal(0, stage.TotalScore);
@@ -82,7 +83,7 @@ public class BigDiceStageTests
         World.Run("tap " + Set(stage, true));
         Assert.Equal(3, stage.TotalScore);
         for (int i = 0; i < 70 && stage.gamePhase != BigDiceStage.GamebitPhase.PHASE_RESULT; i++) World.Run("wait 1");
-        Assert.InRange(Time.time, 55f, 62f);
+        Assert.InRange(Time.time, 65f, 72f);
         World.Run("wait 1.2");
         Assert.Equal("Result_1MinMode", World.Find<tk2dSprite>("ResultTitle").spriteName);
         Assert.Equal(3, PlayerPrefs.GetInt("OneMinHighScore"));

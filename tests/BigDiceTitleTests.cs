@@ -26,6 +26,12 @@ public class BigDiceTitleTests
         World.Start("BigDiceTitle");
         World.Run("wait 0.1", "key Escape");
         Assert.True(Engine.QuitRequested);
+
+        // A high button folds onto its low one and is taken once.
+        World.Start("BigDiceTitle");
+        World.Run("joy J2B19", "wait 1");
+        Assert.Single(World.Log, l => l == "J2B4");
+        Assert.Single(World.Log, l => l.StartsWith("Change Stage"));
     }
 
     [Fact]
@@ -66,6 +72,26 @@ public class BigDiceTitleTests
         Assert.Null(GameObject.Find("P1Btn"));
         World.Run("tap P2Btn", "wait 1.2");
         Assert.Equal("BigDiceTitle", Application.loadedLevelName);
+
+        World.Start("BigDiceTutorial");
+        World.Run("joy J1B17", "wait 1");
+        Assert.Single(World.Log, l => l.StartsWith("Change Stage"));
+        Assert.Equal("ArcadeGameBitStage", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void InChineseBothTutorialPagesTakeTheirChineseSprites()
+    {
+        System.Environment.SetEnvironmentVariable("LC_ALL", "zh_TW.UTF-8");
+        try
+        {
+            World.Start("BigDiceTutorial");
+            World.Run("wait 0.1");
+            BigDiceTutorialStage tutorial = World.Find<BigDiceTutorialStage>("BigDiceTutorialStage");
+            Assert.Equal("Tutorial-1_CHT", tutorial.P1Btn.sprite.spriteName);
+            Assert.Equal("Tutorial-2_CHT", tutorial.P2Btn.sprite.spriteName);
+        }
+        finally { System.Environment.SetEnvironmentVariable("LC_ALL", null); }
     }
 
     [Theory]

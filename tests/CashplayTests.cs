@@ -84,7 +84,9 @@ public class CashplayTests
     public void PausingTheAppDuringAMatchForfeitsIt()
     {
         StartMatch("match-7");
-        World.Run("wait 0.5", "pause", "wait 0.1");
+        World.Run("wait 0.5", "resume", "wait 0.1");
+        Assert.DoesNotContain(World.Log, l => l.Contains("forfeited"));
+        World.Run("pause", "wait 0.1");
         Assert.Contains("Cashplay: match match-7 forfeited", World.Log);
         Assert.Equal("BigDiceTitle", Application.loadedLevelName);
     }
