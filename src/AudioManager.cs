@@ -145,9 +145,9 @@ public class AudioManager {
 			timer += deltaTime;
 		}
 		else if ( volumeFadeIn ) {
-			// The flags are cleared when the fade-in ends without setting the volume to 1, so it
-			// stays at the last step's value.
+			// The fade-in ends at full volume.
 			if ( timer >= AudioFadeTime ) {
+				audioSource.volume = 1;
 				volumeFadeOut = false;
 				volumeFadeIn = false;
 				timer = 0;

@@ -57,7 +57,7 @@ public class SoundSystem : MonoBehaviour {
 
     public static void PlaySFX(AudioClip sfxAudio, float volume)
     {
-        sAudioWithVolume.volume = volume;
+        sAudioWithVolume.volume = 1;
         sAudioWithVolume.PlayOneShot(sfxAudio, volume);
     }
 }

@@ -52,11 +52,15 @@ public class StageBase : MonoBehaviour {
 
         // getDisplayLanguage is passed Locale.US, so the language name comes back in English
         // whatever the device language is. That is why the plain comparisons against "Chinese" and
-        // "Japanese" below work. This uses the Android Java bridge.
-        AndroidJavaClass jcls_Locale = new AndroidJavaClass("java/util/Locale");
-        AndroidJavaObject jobj_Default = jcls_Locale.CallStatic<AndroidJavaObject>("getDefault");
-        AndroidJavaObject jobj_US = jcls_Locale.GetStatic<AndroidJavaObject>("US");
-        SysLanguage = jobj_Default.Call<string>("getDisplayLanguage", jobj_US);
+        // "Japanese" below work. This uses the Android Java bridge, which only Android has; other
+        // platforms take the English suffix.
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            AndroidJavaClass jcls_Locale = new AndroidJavaClass("java/util/Locale");
+            AndroidJavaObject jobj_Default = jcls_Locale.CallStatic<AndroidJavaObject>("getDefault");
+            AndroidJavaObject jobj_US = jcls_Locale.GetStatic<AndroidJavaObject>("US");
+            SysLanguage = jobj_Default.Call<string>("getDisplayLanguage", jobj_US);
+        }
 
         if (SysLanguage == "Chinese")
         { 

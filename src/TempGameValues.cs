@@ -112,7 +112,7 @@ public class GameSetting
             BtnsDownTouched.Clear();
 		}
 
-        BtnsDownTouched.Sort();
+        BtnsDownTouched.Sort((a, b) => a.ID.CompareTo(b.ID));
     }
 
 	private static bool SameIdBtn(Button btn, int id)

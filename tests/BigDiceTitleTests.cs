@@ -16,6 +16,16 @@ public class BigDiceTitleTests
     }
 
     [Fact]
+    public void InTheEditorTheTitleIsInEnglishAndAMouseClickOpensAMode()
+    {
+        World.Start("BigDiceTitle", editor: true);
+        World.Run("wait 2.1", "tap tourBtn", "wait 1.2");
+        Assert.Contains("_ENG", World.Log);
+        Assert.DoesNotContain(World.Log, l => l.Contains("Exception"));
+        Assert.Equal("BigDiceStageTwo", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void EscapeQuitsAndJoystickButtonZeroOpensTheArcadeTable()
     {
         World.Start("BigDiceTitle");

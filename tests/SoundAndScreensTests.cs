@@ -31,6 +31,9 @@ public class SoundAndScreensTests
         title.oneLifeBtn.setAudio("Click");
         World.Run("wait 2", "tap oneLifeBtn");
         Assert.Equal("Click", World.Find<AudioSource>("aSource").oneShots.Single().name);
+        // An effect asked for at half volume is heard at half volume.
+        SoundSystem.PlaySFX(title.titleBGM, 0.5f);
+        Assert.Equal(0.5f, SoundSystem.sAudioWithVolume.oneShotVolumes.Last());
         World.Run("wait 1.2");
         Assert.Same(World.Find<BigDiceStage>("BigDiceStage").BGM, SoundSystem.sAudio.clip);
     }

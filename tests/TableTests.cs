@@ -68,6 +68,21 @@ public class TableTests
     }
 
     [Fact]
+    public void AFingerLiftedWhileTwoOthersHoldButtonsIsReleased()
+    {
+        World.Start("TitleStage");
+        World.Run("wait 0.5");
+        string[] held = { "indexUp", "indexDown", "addchipButton" };
+        for (int i = 0; i < 3; i++) Input.AddTouch(i + 1, Host.ScreenPoint(GameObject.Find(held[i])), TouchPhase.Began);
+        Host.Frames(1);
+        for (int i = 0; i < 3; i++) Input.AddTouch(i + 1, Host.ScreenPoint(GameObject.Find(held[i])), i == 0 ? TouchPhase.Ended : TouchPhase.Stationary);
+        Host.Frames(1);
+        Assert.DoesNotContain(World.Log, l => l.Contains("Exception"));
+        Assert.Equal(new[] { 2, 3 }, GameSetting.TouchesInScreen.Select(t => t.ID));
+        Assert.Equal(new[] { 2, 3 }, GameSetting.BtnsDownTouched.Select(b => b.ID));
+    }
+
+    [Fact]
     public void WithoutChipsSinglePlayIsClosedAndTheRefillGivesTheDefault()
     {
         World.Start("TitleStage");

@@ -15,13 +15,14 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1;
         public bool isPlaying { get; private set; }
-        /// <summary>Every one-shot heard, in order (there is no sound device).</summary>
+        /// <summary>Every one-shot heard, in order, and the volume each was heard at (there is no sound device).</summary>
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
+        public readonly List<float> oneShotVolumes = new List<float>();
 
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(clip); }
+        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(clip); oneShotVolumes.Add(volume * volumeScale); }
     }
 
     public class GUITexture : Behaviour
@@ -81,7 +82,7 @@ namespace UnityEngine
         }
     }
 
-    // java/util/Locale only: answered from the process culture (LANG).
+    // java/util/Locale only: answered from the process culture (LANG). As in Unity, the bridge exists on Android only.
     public class AndroidJavaObject
     {
         internal readonly CultureInfo culture;
@@ -99,6 +100,7 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(CultureInfo.InvariantCulture)
         {
+            if (Application.platform != RuntimePlatform.Android) throw new InvalidOperationException("AndroidJavaClass is only supported on Android");
             if (className != "java/util/Locale") throw new NotSupportedException(className);
         }
 
