@@ -92,6 +92,7 @@ public class BigDiceTitleTests
     [Fact]
     public void InChineseBothTutorialPagesTakeTheirChineseSprites()
     {
+        string language = System.Environment.GetEnvironmentVariable("LC_ALL");
         System.Environment.SetEnvironmentVariable("LC_ALL", "zh_TW.UTF-8");
         try
         {
@@ -101,7 +102,7 @@ public class BigDiceTitleTests
             Assert.Equal("Tutorial-1_CHT", tutorial.P1Btn.sprite.spriteName);
             Assert.Equal("Tutorial-2_CHT", tutorial.P2Btn.sprite.spriteName);
         }
-        finally { System.Environment.SetEnvironmentVariable("LC_ALL", null); }
+        finally { System.Environment.SetEnvironmentVariable("LC_ALL", language); }
     }
 
     [Theory]
