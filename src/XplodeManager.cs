@@ -9,8 +9,8 @@ public class XplodeManager : MonoBehaviour {
 	private string XplodeAppHandle = "BigDice";
    private string XplodeAppSecret = "YOUR_XPLODE_APP_SECRET";
 
-   private static Iddiction.XplodeErrorCallback bp;
-   private static Iddiction.XplodePromotionEventHandler bq;
+   private static Iddiction.XplodeErrorCallback errorCallback;
+   private static Iddiction.XplodePromotionEventHandler promotionEventHandler;
 
    public static XplodeManager XM;
 
@@ -97,11 +97,11 @@ public class XplodeManager : MonoBehaviour {
 
         public void PresentPromotion(String breakpoint) {
 
-                Iddiction.Xplode.PresentPromotion(breakpoint, (Iddiction.XplodePromotionLoadingCallback)((System.Boolean isPromotionAvailable, System.String error) =>
+                Iddiction.Xplode.PresentPromotion(breakpoint, (System.Boolean isPromotionAvailable, System.String error) =>
             {
                 Debug.Log("Completion: breakpoint " + breakpoint + "; promotion available " + isPromotionAvailable + "; Error: " + error);
-            }),
-            (Iddiction.XplodeGenericCallback)delegate()
+            },
+            delegate()
             {
                 Debug.Log("Dismissed: breakpoint " + breakpoint);
             });
