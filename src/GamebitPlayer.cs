@@ -120,7 +120,7 @@ public class GamebitPlayer : MonoBehaviour
 
       //文字越来越长时图标靠左
       if(mChip.ToString().Length > 4)
-      chipIcon.transform.localPosition = new  Vector3(-55+(int)((mChip.ToString().Length) * (-20)), -310, -1);
+      chipIcon.transform.localPosition = new  Vector3(-55 + mChip.ToString().Length * -20, -310, -1);
     }
   }
 
@@ -472,7 +472,7 @@ public class GamebitPlayer : MonoBehaviour
 
       if (diceCount.ContainsKey(dice))
       {
-        List<int> posList = (List<int>)diceCount[dice];
+        List<int> posList = diceCount[dice];
         posList.Add(i);
       }
       else

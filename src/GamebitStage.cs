@@ -223,7 +223,7 @@ public class GamebitStage : StageBase {
                     // reaches player index -1, which no seat's JoystickNum matches unless a player
                     // holds -1.
                     if (i > 4)
-                        Joystick = i - i;
+                        Joystick = 0;
 
                     ID.Add(new InputData(Joystick, Buttons));
 

@@ -20,7 +20,6 @@ public class SaveInt
 
 	public static void Save(SaveIntOptions option, int v)
 	{
-		string keyStr = option.GetStringValue ();
 		PlayerPrefs.SetInt (option.GetStringValue(), v);
 	}
 }
@@ -68,7 +67,6 @@ public class SaveBool
 		else
 			i = 1;
 		
-		string keyStr = option.GetStringValue ();
 		PlayerPrefs.SetInt (option.GetStringValue(), i);
 	}
 }

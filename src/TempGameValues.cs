@@ -66,7 +66,7 @@ public class GameSetting
     public static GameMode gameMode = GameMode.PICK;
     public static GameMode lastGameMode = GameMode.PICK;
     public static float chipInTime = 1.5f;
-    public static float standbyTime = (float)(4);
+    public static float standbyTime = 4f;
     public static float throwDiceTime = .2f;
     public static float DesktopScale = 1f;
     public static int LastGameScore = 0;
